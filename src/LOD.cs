@@ -1,0 +1,53 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class LOD : MonoBehaviour
+{
+	public float distance = 500;
+
+	public void Update ()
+	{
+		// Within range, renderers are switched back on, but lights are never switched back on.
+		// Once the camera has been out of range, the lights stay off.
+		if ((float)Vector3.Distance (this.transform.position, Camera.main.transform.position) < (float)this.distance) {
+			var renderers = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Renderer)));
+			while(renderers.MoveNext())
+			{
+				var item = renderers.Current;
+				RuntimeServices.SetProperty (item, "enabled", true);
+				// This call writes the item back into the collection as it is enumerated.
+				UnityRuntimeServices.Update (renderers, item);
+			}
+		} else {
+			var renderers = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Renderer)));
+			while(renderers.MoveNext())
+			{
+				var item = renderers.Current;
+				RuntimeServices.SetProperty (item, "enabled", false);
+				UnityRuntimeServices.Update (renderers, item);
+			}
+
+			// Only the far branch touches lights, so lights turned off here stay off after the
+			// camera comes back within range.
+			var lights = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Light)));
+			while(lights.MoveNext())
+			{
+				var item = lights.Current;
+				RuntimeServices.SetProperty (item, "enabled", false);
+				UnityRuntimeServices.Update (lights, item);
+			}
+		}
+	}
+
+	public void Main ()
+	{
+	}
+
+	public LOD ()
+	{
+		this.distance = 500;
+	}
+}
