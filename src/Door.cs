@@ -21,6 +21,7 @@ public class Door : MonoBehaviour
             else if (stats.cards >= 3 && requireCard)
             {
                 ((dynamic)GameObject.FindWithTag("DisplayText").GetComponent(typeof(Messager))).DisplayMessage("Door unlocked");
+                UnityEngine.Object.Destroy(gameObject);
             }
             else
             {

@@ -3,7 +3,7 @@ using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
-[RequireComponent (typeof(MouseDamager))]
+[RequireComponent (typeof(DetractHealth))]
 public class GasEmitter : MonoBehaviour
 {
 	public float interval = 2f;
@@ -14,7 +14,7 @@ public class GasEmitter : MonoBehaviour
 		// Each time the timer runs out, the damager and the gas emission are flipped together. The
 		// gas is on for one interval and off for the next.
 		if ((float)this.theTime <= (float)0f) {
-			RuntimeServices.SetProperty (this.GetComponent ("MouseDamager"), "enabled", !RuntimeServices.ToBool (RuntimeServices.GetProperty (this.GetComponent ("MouseDamager"), "enabled")));
+			RuntimeServices.SetProperty (this.GetComponent ("DetractHealth"), "enabled", !RuntimeServices.ToBool (RuntimeServices.GetProperty (this.GetComponent ("DetractHealth"), "enabled")));
 			this.transform.Find ("Gas").particleEmitter.emit = !this.transform.Find ("Gas").particleEmitter.emit;
 			this.theTime = this.interval;
 		}

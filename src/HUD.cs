@@ -87,6 +87,10 @@ public class HUD : MonoBehaviour
 		if(Input.GetKeyDown("escape")) {
 			paused = !paused;
 		}
+		// GUI elements that hide while paused follow the flag.
+		if(GameObject.FindWithTag("DisplayText")) {
+			GameObject.FindWithTag("DisplayText").SendMessage("DidPause", paused, SendMessageOptions.DontRequireReceiver);
+		}
 		
 		// The Status button toggles between Objective and Tutorial; any other mode is left
 		// unchanged.

@@ -84,7 +84,7 @@ public class Handgun : MonoBehaviour
 			{
 				sight.transform.position = transform.position + transform.forward * (gunRange - 0.8f);
 				sight.renderer.material.SetColor("_SpecColor", Color.white);
-				sight.renderer.material.SetColor("_Emissive", Color.white);
+				sight.renderer.material.SetColor("_Emission", Color.white);
 				sight.renderer.material.SetColor("_Color", Color.white);
 			}
 		}

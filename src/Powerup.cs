@@ -27,33 +27,32 @@ public class Powerup : MonoBehaviour
 
 		if ((bool)(triggerText)) {
 			switch (theType) {
-			case PowerType.Health:
+			case PowerType.Cheese:
 				triggerText.pText = "Health +" + this.value;
 				break;
-			case PowerType.Armor:
-				// Armor shows an empty label, and Cheese has no case, so any text already set is
-				// left as it was.
+			case PowerType.Chuck:
+				// Chuck shows an empty label.
 				triggerText.pText = string.Empty;
 				break;
-			case PowerType.Damage:
+			case PowerType.GunPower:
 				triggerText.pText = "Gun Power +" + this.value;
 				break;
-			case PowerType.Grenade:
+			case PowerType.Grenades:
 				triggerText.pText = "Grenades +" + this.value;
 				break;
 			case PowerType.Key:
 				triggerText.pText = "Key";
 				break;
-			case PowerType.KeyCard:
+			case PowerType.Card:
 				triggerText.pText = "Keycard";
 				break;
 			case PowerType.Cash:
 				triggerText.pText = "Cash";
 				break;
-			case PowerType.NoCheese:
+			case PowerType.RottenCheese:
 				triggerText.pText = "Rotten Cheese -" + this.value;
 				break;
-			case PowerType.Poision:
+			case PowerType.Poison:
 				triggerText.pText = "Poision -" + this.value;
 				break;	
 			}
