@@ -172,8 +172,8 @@ public static class Host
 		waves.manCount = 8;
 	}
 
-	// One line of input: a count to repeat the frame, the buttons and keys held, axes as Name=value,
-	// and "click <button text>"; or "look" to list the objects. Returns the screen.
+	// One line of input: a count to repeat the frame, the buttons and keys held, axes as Name=value
+	// (Mouse_Y=1 for "Mouse Y"), and "click <button text>"; or "look" to list the objects. Returns the screen.
 	public static string Play(string line)
 	{
 		var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -183,7 +183,7 @@ public static class Host
 		string click = null;
 		int at = words.IndexOf("click");
 		if (at >= 0) { click = string.Join(" ", words.Skip(at + 1)); words = words.Take(at).ToList(); }
-		var axes = words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => float.Parse(w.Split('=')[1], CultureInfo.InvariantCulture));
+		var axes = words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0].Replace('_', ' '), w => float.Parse(w.Split('=')[1], CultureInfo.InvariantCulture));
 		for (int i = 0; i < count; i++)
 		{
 			Input.Set(words.Where(w => !w.Contains('=')), axes, i == 0 ? click : null);

@@ -111,7 +111,7 @@ namespace UnityEngine
 		public static string Text()
 		{
 			var lines = gui.Concat(Scene.SelectMany(g => g.components).OfType<GUIText>().Where(t => t.enabled).Select(t => t.text?.TrimEnd()))
-				.Concat(log.GroupBy(l => l).Select(l => l.Count() > 1 ? l.Key + " (x" + l.Count() + ")" : l.Key));
+				.Concat(log.GroupBy(l => l).Select(l => l.Count() > 1 ? l.Key + " (x" + l.Count() + ")" : l.Key)).ToList();
 			log.Clear();
 			return string.Join("\n", lines.Where(l => !string.IsNullOrEmpty(l)));
 		}

@@ -72,6 +72,21 @@ namespace UnityEngine
 		{
 			float dt = Time.deltaTime;
 			var cols = Colliders();
+			// Touching boxes under different roots, one of them held by a body, send their messages; then
+			// the bodies move.
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < cols.Count; i++)
+				for (int j = i + 1; j < cols.Count; j++)
+				{
+					Collider a = cols[i], b = cols[j];
+					if (a.transform.root == b.transform.root || (!a.attachedRigidbody && !b.attachedRigidbody)) continue;
+					if (Enumerable.Range(0, 3).Any(x => a.Gap(x, b) > 1e-3f)) continue;
+					now.Add((a, b));
+					var stage = contacts.Contains((a, b)) ? "Stay" : "Enter";
+					if (a.isTrigger || b.isTrigger) { Send(a, "OnTrigger" + stage, b); Send(b, "OnTrigger" + stage, a); }
+					else { Send(a, "OnCollision" + stage, new Collision { collider = b }); Send(b, "OnCollision" + stage, new Collision { collider = a }); }
+				}
+			contacts = now;
 			foreach (var rb in Engine.Scene.SelectMany(g => g.components).OfType<Rigidbody>().Where(r => !r.isKinematic).ToList())
 			{
 				if (rb.useGravity) rb.velocity.y -= 9.81f * dt;
@@ -93,20 +108,6 @@ namespace UnityEngine
 					rb.position = p; rb.velocity = v;
 				}
 			}
-			// Touching boxes under different roots, one of them held by a body, send their messages.
-			var now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
-				{
-					Collider a = cols[i], b = cols[j];
-					if (a.transform.root == b.transform.root || (!a.attachedRigidbody && !b.attachedRigidbody)) continue;
-					if (Enumerable.Range(0, 3).Any(x => a.Gap(x, b) > 1e-3f)) continue;
-					now.Add((a, b));
-					var stage = contacts.Contains((a, b)) ? "Stay" : "Enter";
-					if (a.isTrigger || b.isTrigger) { Send(a, "OnTrigger" + stage, b); Send(b, "OnTrigger" + stage, a); }
-					else { Send(a, "OnCollision" + stage, new Collision { collider = b }); Send(b, "OnCollision" + stage, new Collision { collider = a }); }
-				}
-			contacts = now;
 		}
 
 		static void Send(Collider to, string message, object arg)
