@@ -81,7 +81,9 @@ public static class Host
 		Clips(p, "Run RightStep LeftStep Walk Climb Idle Ready ChuckReady Crouch ReadyGun Jump Land LeftJab RHKick1 RHKick2 RightFist Stomp Fire Draw Sheath");
 		// The right arm hangs down until MouseAnimation raises it to aim the gun; the left hand is the fist.
 		var bone = Make("MidSpine", V(0, 0.5f, 0), Make("Spine", V(0, 0, 0), Make("Root", V(0, 0, 0), p.transform).transform).transform).transform;
-		Box(Make("L_Hand", V(0, -0.8f, 0.6f), Make("L_Arm", V(-0.4f, 0, 0), bone).transform), 0.5f, 1.4f, 0.6f).tag = "MouseFist";
+		var fist = Box(Make("L_Hand", V(0, -0.8f, 0.6f), Make("L_Arm", V(-0.4f, 0, 0), bone).transform), 0.5f, 1.4f, 0.6f);
+		fist.tag = "MouseFist";
+		fist.layer = 9;
 		Make("R_Finger", V(0, 0, 0), Make("R_Hand", V(0, -0.4f, -0.2f), Make("R_Elbow", V(0, -0.4f, 0), Make("R_Arm", V(0.4f, 0, 0), bone).transform).transform).transform);
 		var gun = Make("Gun", V(0.4f, 0.3f, 0.8f), p.transform, typeof(Handgun), typeof(AudioSource)).GetComponent<Handgun>();
 		Box(Make("Grapple", V(0, 0, 0), gun.transform, typeof(Rigidbody)), 1, 1, 1, true).rigidbody.isKinematic = true;
@@ -106,6 +108,7 @@ public static class Host
 	public static GameObject Officer(string name, Vector3 at, params Transform[] waypoints)
 	{
 		var o = Box(Make(name, at, null, typeof(PoliceAI), typeof(PoliceAnimation), typeof(AudioSource), typeof(Rigidbody)), 1, 2, 1);
+		o.tag = "EnemyPolice";
 		o.rigidbody.mass = 10;
 		Clips(o, "Walk Fire Hit Ready1 Sleep");
 		Make("Root", V(0, 0, 0), o.transform, typeof(Renderer));
@@ -141,16 +144,18 @@ public static class Host
 		var vent = Piece("GasVent", V(4, 1, 46), 3, 2, 3, true, typeof(GasEmitter));
 		vent.GetComponent<DetractHealth>().damage = 10;
 		Make("Gas", V(0, 0, 0), vent.transform, typeof(ParticleEmitter));
-		Clips(Piece("Roach", V(-6, 0.3f, 52), 0.6f, 0.6f, 1, false, typeof(Roach)), "Walk Idle").transform.rotation = Quaternion.Euler(0, 180, 0);
+		var roach = Piece("Roach", V(-6, 0.3f, 52), 0.6f, 0.6f, 1, false, typeof(Roach));
+		Clips(roach, "Walk Idle").transform.rotation = Quaternion.Euler(0, 180, 0);
+		roach.GetComponent<Roach>().damageAmount = 10;
 		Officer("Police", V(10, 1, 60), Make("Waypoint1", V(10, 1, 60), null).transform, Make("Waypoint2", V(10, 1, 70), null).transform);
 		Piece("Rope", V(-6, 3, 75), 1, 6, 1, true, typeof(Rope)).GetComponent<Rope>().climbSpeed = 0.1f;
 		// The sentry gun faces away from the road; its gunner stands 3 units behind it.
 		var sentry = Make("M249", V(12, 1, 85), null);
-		sentry.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var gun = Box(Make("Gun", V(0, 0, 0), Make("50c Gun", V(0, 0, 0), sentry.transform).transform, typeof(M249), typeof(MouseLook), typeof(AudioSource)), 1, 1, 2);
 		Make("Camera", V(0, 0.5f, -1), gun.transform, typeof(Camera));
 		gun.GetComponent<M249>().police = Officer("Gunner", V(12, 1, 82));
 		sentry.AddComponent<DeactivateM249Cam>();
+		sentry.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var transport = Piece("Transport", V(-8, 1.5f, 95), 3, 3, 6, false, typeof(Transport), typeof(Rigidbody));
 		transport.rigidbody.isKinematic = true;
 		transport.GetComponent<Transport>().deadClone = Engine.Prefab(Make("Wreck", V(0, 0, 0), null, typeof(Renderer)));
