@@ -125,8 +125,9 @@ public class EnemyTests : Game
 		Assert.True(sentry.Find("Camera").gameObject.active);
 		Assert.Equal(120, Vector3.Angle(Vector3.forward, sentry.forward), 0);
 		Assert.Equal(2, Vector3.Distance(sentry.position, Player.transform.position), 1);
+		int shots = sentry.GetComponent<AudioSource>().plays;
 		Play("Fire1");
-		Assert.Equal(1, sentry.GetComponent<AudioSource>().plays);
+		Assert.Equal(shots + 1, sentry.GetComponent<AudioSource>().plays);
 		Play("Jump");
 		Play("");
 		Assert.False(sentry.GetComponent<M249>().playerLocked);
