@@ -68,7 +68,6 @@ namespace UnityEngine
 		public bool CompareTag(string t) => tag == t;
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 
-		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
@@ -163,7 +162,6 @@ namespace UnityEngine
 		}
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 		public void Translate(Vector3 d) => position += rotation * d;

@@ -101,8 +101,6 @@ namespace UnityEngine
 		public static Matrix4x4 identity => new Matrix4x4 { m = N.Matrix4x4.Identity };
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 {
 			m = N.Matrix4x4.CreateScale(s.Num) * N.Matrix4x4.CreateFromQuaternion(q.Num) * N.Matrix4x4.CreateTranslation(pos.Num) };
-		// Unity's order: a * b applies b first.
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4 { m = b.m * a.m };
 	}
 
 	public static class Mathf
@@ -114,7 +112,6 @@ namespace UnityEngine
 	{
 		internal static System.Random rng = new System.Random();
 		public static float value => (float)rng.NextDouble();
-		public static float Range(float min, float max) => min + value * (max - min);
 		public static int Range(int min, int max) => rng.Next(min, max);
 	}
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal override Vector3 half => size / 2;
 	}
 
-	public enum ForceMode { Force, Impulse, VelocityChange }
+	public enum ForceMode { Force, VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
 		public void AddForce(Vector3 force, ForceMode mode) =>
-			velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : force * (Engine.Step / mass);
+			velocity += mode == ForceMode.VelocityChange ? force : force * (Engine.Step / mass);
 		public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
 		public void MovePosition(Vector3 p) => position = p;
 	}
