@@ -19,6 +19,11 @@ namespace UnityEngine
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
+		public float this[int axis]
+		{
+			get => axis == 0 ? x : axis == 1 ? y : z;
+			set { if (axis == 0) x = value; else if (axis == 1) y = value; else z = value; }
+		}
 		internal N.Vector3 Num => new N.Vector3(x, y, z);
 		internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
 		public float magnitude => Num.Length();

@@ -19,8 +19,7 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		internal float Gap(int axis, Collider o) => System.Math.Abs(P(transform.position, axis) - P(o.transform.position, axis)) - P(half + o.half, axis);
-		internal static float P(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+		internal float Gap(int axis, Collider o) => System.Math.Abs((transform.position - o.transform.position)[axis]) - (half + o.half)[axis];
 	}
 
 	public class BoxCollider : Collider
@@ -97,24 +96,18 @@ namespace UnityEngine
 				{
 					var holder = s.attachedRigidbody;
 					if (s.isTrigger || s.transform.root == rb.transform.root || (holder && !holder.isKinematic)) continue;
-					int axis = Enumerable.Range(0, 3).OrderBy(a => -box.Gap(a, s)).First();
-					float depth = -box.Gap(axis, s);
 					if (Enumerable.Range(0, 3).Any(a => box.Gap(a, s) >= 0)) continue;
-					float side = Collider.P(rb.position - s.transform.position, axis) >= 0 ? 1 : -1;
-					var p = rb.position; var v = rb.velocity;
-					if (axis == 0) { p.x += side * depth; if (v.x * side < 0) v.x = 0; }
-					if (axis == 1) { p.y += side * depth; if (v.y * side < 0) v.y = 0; }
-					if (axis == 2) { p.z += side * depth; if (v.z * side < 0) v.z = 0; }
-					rb.position = p; rb.velocity = v;
+					int axis = Enumerable.Range(0, 3).OrderBy(a => -box.Gap(a, s)).First();
+					float side = (rb.position - s.transform.position)[axis] >= 0 ? 1 : -1;
+					var p = rb.position;
+					p[axis] -= side * box.Gap(axis, s);
+					rb.position = p;
+					if (rb.velocity[axis] * side < 0) rb.velocity[axis] = 0;
 				}
 			}
 		}
 
-		static void Send(Collider to, string message, object arg)
-		{
-			foreach (var b in to.gameObject.components.OfType<MonoBehaviour>().ToList())
-				if (b.enabled && !b.destroyed) Engine.Call(b, message, arg);
-		}
+		static void Send(Collider to, string message, object arg) => to.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask = DefaultRaycastLayers)
 		{
@@ -128,7 +121,7 @@ namespace UnityEngine
 				float near = 0, far = float.MaxValue; int entry = -1; bool miss = false, inside = true;
 				for (int a = 0; a < 3; a++)
 				{
-					float o = Collider.P(origin, a), d = Collider.P(dir, a), lo = Collider.P(min, a), hi = Collider.P(max, a);
+					float o = origin[a], d = dir[a], lo = min[a], hi = max[a];
 					inside &= o >= lo && o <= hi;
 					if (System.Math.Abs(d) < 1e-8f) { miss |= o < lo || o > hi; continue; }
 					float t1 = (lo - o) / d, t2 = (hi - o) / d;
@@ -138,9 +131,7 @@ namespace UnityEngine
 				if (inside || miss || near > far || near > distance || near >= best) continue;
 				best = near;
 				var n = Vector3.zero;
-				if (entry == 0) n.x = -System.Math.Sign(dir.x);
-				if (entry == 1) n.y = -System.Math.Sign(dir.y);
-				if (entry == 2) n.z = -System.Math.Sign(dir.z);
+				if (entry >= 0) n[entry] = -System.Math.Sign(dir[entry]);
 				hit = new RaycastHit { point = origin + dir * near, normal = n, distance = near, collider = c };
 			}
 			return hit.collider != null;
@@ -148,6 +139,6 @@ namespace UnityEngine
 
 		public static Collider[] OverlapSphere(Vector3 centre, float radius, int layerMask) =>
 			Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 &&
-				Enumerable.Range(0, 3).Sum(a => System.Math.Pow(System.Math.Max(0, System.Math.Abs(Collider.P(centre - c.transform.position, a)) - Collider.P(c.half, a)), 2)) <= radius * radius).ToArray();
+				Enumerable.Range(0, 3).Sum(a => System.Math.Pow(System.Math.Max(0, System.Math.Abs((centre - c.transform.position)[a]) - c.half[a]), 2)) <= radius * radius).ToArray();
 	}
 }
