@@ -12,9 +12,15 @@ public class RigidbodyFPSWalker : MonoBehaviour {
 	public float runSpeed = 12.0f;
 	public float jumpSpeed = 6.0f;
 	public bool isClimbing = false;
+	// From the player's centre to just below its feet.
+	public float groundDistance = 1.1f;
 	private bool grounded = false;
 
 	public void FixedUpdate() {
+		// Asked of the ground itself, so a kinematic or trigger body (crouching, pulled by the hook)
+		// still knows that it stands; the answer holds for this step, as the body stood before it moved.
+		RaycastHit hit = default(RaycastHit);
+		grounded = Physics.Raycast(transform.position, -Vector3.up, out hit, groundDistance);
 		if (isClimbing) {
 			// The rope moves the player, so no speed builds up while climbing.
 			rigidbody.velocity = Vector3.zero;
@@ -30,22 +36,12 @@ public class RigidbodyFPSWalker : MonoBehaviour {
 				rigidbody.velocity = velocity;
 			}
 		}
-		// Set again by the collision messages that follow this step while anything solid is touched.
-		grounded = false;
 	}
 
 	public void Update() {
 		if (Input.GetButtonDown("Jump")) {
 			isClimbing = false;
 		}
-	}
-
-	public void OnCollisionEnter(Collision col) {
-		grounded = true;
-	}
-
-	public void OnCollisionStay(Collision col) {
-		grounded = true;
 	}
 
 	public void OnTriggerEnter(Collider col) {

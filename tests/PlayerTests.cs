@@ -27,6 +27,10 @@ public class PlayerTests : Game
 		Play("Crouch");
 		Assert.True(Playing("Player", "Crouch"));
 		Assert.True(Player.rigidbody.isKinematic);
+		Play("");
+		Play("10 Vertical=1");
+		Assert.Equal(12, Player.transform.position.z, 1);
+		Assert.True(Playing("Player", "Walk"));
 	}
 
 	[Fact]
@@ -148,6 +152,16 @@ public class PlayerTests : Game
 		Play("10");
 		Assert.True(At("Police").z < 12);
 		Assert.False(gun.grappling);
+		Put("Player", -8.4f, 1, 0);
+		Play("Fire1");
+		Play("");
+		Play("Fire1");
+		Play("5");
+		Play("Fire1");
+		Play("");
+		Assert.Equal(12, Player.transform.position.z, 1);
+		Play("10 Vertical=-1");
+		Assert.Equal(9, Player.transform.position.z, 1);
 	}
 
 	[Fact]
