@@ -71,10 +71,9 @@ public class Handgun : MonoBehaviour
 					sight.renderer.material.SetColor("_Color", new Color(1f, 0f, 0f, 1f));
 					sight.renderer.material.SetColor("_Emission", new Color(1f, 0f, 0f, 1f));
 				}
-				// Stops 0.8 units short of the hit so the sight dot sits in front of the surface.
-				// At a hit distance of 0.5 the offset goes negative and the dot lands behind the
-				// gun.
-				sight.transform.position = transform.position + transform.forward * (hitInfo.distance - 0.8f);
+				// Stops 0.8 units short of the hit so the sight dot sits in front of the surface, and
+				// at the gun when the surface is nearer than that.
+				sight.transform.position = transform.position + transform.forward * Mathf.Max(hitInfo.distance - 0.8f, 0f);
 				Vector3 sightPosition = sight.localPosition;
 				// Zeroing local x keeps the dot centred on the gun's line after the world move.
 				sightPosition.x = 0f;
@@ -88,10 +87,15 @@ public class Handgun : MonoBehaviour
 				sight.renderer.material.SetColor("_Color", Color.white);
 			}
 		}
-		// Any movement input drops a grabbed rigidbody and pulls the hook back, even while
-		// grappling is on.
+		// Any movement input drops a grabbed rigidbody, stops a pull and gives the player its
+		// physics back, and pulls the hook back.
 		if (Input.GetAxis("Horizontal") != 0f || Input.GetAxis("Vertical") != 0f)
 		{
+			if (grappling)
+			{
+				transform.parent.rigidbody.isKinematic = false;
+			}
+			grappling = false;
 			grappleRigidbody = null;
 			grapple.localPosition = Vector3.zero;
 			((BoxCollider)grapple.collider).size = Vector3.one;

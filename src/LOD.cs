@@ -10,8 +10,7 @@ public class LOD : MonoBehaviour
 
 	public void Update ()
 	{
-		// Within range, renderers are switched back on, but lights are never switched back on.
-		// Once the camera has been out of range, the lights stay off.
+		// Within range, renderers and lights are switched back on; out of range, both are switched off.
 		if ((float)Vector3.Distance (this.transform.position, Camera.main.transform.position) < (float)this.distance) {
 			var renderers = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Renderer)));
 			while(renderers.MoveNext())
@@ -20,6 +19,14 @@ public class LOD : MonoBehaviour
 				RuntimeServices.SetProperty (item, "enabled", true);
 				// This call writes the item back into the collection as it is enumerated.
 				UnityRuntimeServices.Update (renderers, item);
+			}
+
+			var lights = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Light)));
+			while(lights.MoveNext())
+			{
+				var item = lights.Current;
+				RuntimeServices.SetProperty (item, "enabled", true);
+				UnityRuntimeServices.Update (lights, item);
 			}
 		} else {
 			var renderers = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Renderer)));
@@ -30,8 +37,6 @@ public class LOD : MonoBehaviour
 				UnityRuntimeServices.Update (renderers, item);
 			}
 
-			// Only the far branch touches lights, so lights turned off here stay off after the
-			// camera comes back within range.
 			var lights = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Light)));
 			while(lights.MoveNext())
 			{

@@ -29,7 +29,7 @@ public class Level4 : MonoBehaviour
 		spawnTimer -= Time.deltaTime;
 	
 		// Spawn Man
-		if (spawnTimer <= 0.0f) {
+		if (spawnTimer <= 0.0f && manCount > 0) {
 			Spawn ();
 			spawnTimer = spawnTime;
 		}
@@ -56,7 +56,7 @@ public class Level4 : MonoBehaviour
 			sp = spawnPoints [0];
 		else if (random < .6f)
 			sp = spawnPoints [1];
-		else if (random < 1f)
+		else
 			sp = spawnPoints [2];
 		var i = 0;
 		var ii = 0;		

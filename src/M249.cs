@@ -37,7 +37,7 @@ public class M249 : MonoBehaviour {
 		mouse.enabled = playerLocked;
 		if (police) {
 			//If PC is alive, have PC control M249
-			police.transform.position = transform.position - Vector3.forward * 3;
+			police.transform.position = transform.position - transform.forward * 3;
 			if (PlayerInView() == true) {
 				var direction = Quaternion.LookRotation(GameObject.FindWithTag("Player").transform.position - (transform.position));
 			

@@ -285,9 +285,9 @@ public class MouseAnimation : MonoBehaviour
 				Quaternion localRotation = transform.Find("Root/Spine/MidSpine").localRotation;
 				localRotation.y = 0f;
 				transform.Find("Root/Spine/MidSpine").localRotation = localRotation;
-				transform.Find("Root/Spine/MidSpine/R_Arm").localRotation = new Quaternion(0f, 0f, 0f, 0f);
+				transform.Find("Root/Spine/MidSpine/R_Arm").localRotation = Quaternion.identity;
 				transform.Find("Root/Spine/MidSpine/R_Arm").Rotate(Vector3.right, armRot);
-				transform.Find("Gun").rotation = new Quaternion(0f, 0f, 0f, 0f);
+				transform.Find("Gun").rotation = Quaternion.identity;
 				transform.Find("Gun").Rotate(Vector3.right, armRot + 90f);
 				transform.Find("Gun").position = transform.Find("Root/Spine/MidSpine/R_Arm/R_Elbow/R_Hand/R_Finger").position;
 			}

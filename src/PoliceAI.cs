@@ -112,10 +112,14 @@ public class PoliceAI : MonoBehaviour
 						target = GameObject.FindWithTag("Player").transform;
 					}
 				} else if (paid) {
-					// Paid officers stay permanently alert, since this is refreshed every frame.
+					// Paid officers stay permanently alert while an enemy officer remains, since this
+					// is refreshed every frame; with none left they have no target and stand down.
 					p_alertPause = 10;
 					if((bool)GameObject.FindWithTag("EnemyPolice")) {
 						target = FindClosestWithTag("EnemyPolice").transform;
+					} else {
+						target = null;
+						p_alertPause = 0;
 					}
 				}
 				

@@ -46,9 +46,7 @@ public class PoliceGun : MonoBehaviour
 	{
 		Vector3 direction = this.transform.TransformDirection (Vector3.forward);
 		RaycastHit hit = default(RaycastHit);
-		// The ray length is a literal 20, not the range field, so editing range in the Inspector
-		// has no effect here.
-		if ((bool)(Physics.Raycast (this.transform.position, direction, out hit, 20))) {
+		if ((bool)(Physics.Raycast (this.transform.position, direction, out hit, this.range))) {
 			if ((bool)hit.rigidbody) {
 				hit.rigidbody.AddForceAtPosition (10 * direction, hit.point);
 				MonoBehaviour.print ("Applied force");

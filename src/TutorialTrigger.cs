@@ -16,12 +16,12 @@ public class TutorialTrigger : MonoBehaviour
 	public void OnTriggerEnter (Collider col)
 	{
 		if (col.gameObject.CompareTag ("Player")) {
-			if (!this.sendAllOnTrigger) {
-				// In one-at-a-time mode each touch sends the next message. Past the end of the
-				// array the index is out of range.
+			if (!this.sendAllOnTrigger && (int)this.counter < this.messages.Length) {
+				// In one-at-a-time mode each touch sends the next message, until the last has been
+				// sent.
 				UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { this.messages [RuntimeServices.NormalizeArrayIndex (this.messages, this.counter)] }, typeof(MonoBehaviour));
 				this.counter++;
-			} else {
+			} else if (this.sendAllOnTrigger) {
 				this.StartCoroutine (this.SendAll ());
 			}
 
@@ -36,10 +36,10 @@ public class TutorialTrigger : MonoBehaviour
 	public void OnColliderEnter (Collider col)
 	{
 		if (col.gameObject.CompareTag ("Player")) {
-			if (!this.sendAllOnTrigger) {
+			if (!this.sendAllOnTrigger && (int)this.counter < this.messages.Length) {
 				UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { this.messages [RuntimeServices.NormalizeArrayIndex (this.messages, this.counter)] }, typeof(MonoBehaviour));
 				this.counter++;
-			} else {
+			} else if (this.sendAllOnTrigger) {
 				this.StartCoroutine (this.SendAll ());
 			}
 

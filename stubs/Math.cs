@@ -111,6 +111,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
+		public static float Max(float a, float b) => System.Math.Max(a, b);
 	}
 
 	public static class Random

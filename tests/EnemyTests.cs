@@ -72,6 +72,10 @@ public class EnemyTests : Game
 		Assert.Equal(0, Stats.cash);
 		Assert.Equal("PaidPolice", Find("Police").tag);
 		Assert.Equal(Find("Gunner").transform, Get<PoliceAI>("Police").target);
+		Object.Destroy(Find("Gunner"));
+		Play("40");
+		Assert.Null(Get<PoliceAI>("Police").target);
+		Assert.Equal(100, Stats.health);
 	}
 
 	[Fact]
@@ -95,6 +99,11 @@ public class EnemyTests : Game
 		Play("10");
 		Assert.True(At("Roach").z < 51);
 		Assert.True(Playing("Roach", "Walk"));
+		Put("Player", 0, 1, 0);
+		Play("120");
+		Assert.InRange(At("Roach").z, 51, 52);
+		Put("Player", -6, 1, 46);
+		Play("10");
 		Play("50");
 		Assert.True(Stats.health < 100);
 		Put("Player", 0, 1, 0);
@@ -112,14 +121,15 @@ public class EnemyTests : Game
 	public void SentryGunShootsThenTheTakenGunAimsFiresAndLetsGo()
 	{
 		Load("Level1");
+		var sentry = Find("M249").transform.Find("50c Gun/Gun");
 		Put("Player", 20, 1, 85);
 		Play("5");
 		Assert.True(Stats.health < 100);
+		Assert.Equal(0, Vector3.Distance(sentry.position - sentry.forward * 3, At("Gunner")), 1);
 		Find("Gunner").SendMessage("TakeDamage", 25);
 		Play("");
 		Put("Player", 11.1f, 1, 85);
 		Play("");
-		var sentry = Find("M249").transform.Find("50c Gun/Gun");
 		Assert.True(sentry.GetComponent<M249>().playerLocked);
 		Play("2 Mouse_X=1");
 		Assert.True(sentry.Find("Camera").gameObject.active);
@@ -144,6 +154,8 @@ public class EnemyTests : Game
 		Assert.Empty(GameObject.FindGameObjectsWithTag("EnemyPolice"));
 		Assert.DoesNotContain("Level Complete", Screen);
 		Play("20");
+		Get<Level4>("GameController").spawnTimer = 0;
+		Play("");
 		Assert.Equal(4, GameObject.FindGameObjectsWithTag("EnemyPolice").Length);
 		foreach (var p in GameObject.FindGameObjectsWithTag("EnemyPolice")) p.SendMessage("TakeDamage", 25);
 		Assert.Contains("Level Complete", Play("2"));

@@ -162,6 +162,12 @@ public class PlayerTests : Game
 		Assert.Equal(12, Player.transform.position.z, 1);
 		Play("10 Vertical=-1");
 		Assert.Equal(9, Player.transform.position.z, 1);
+		Play("Fire1");
+		Play("");
+		Play("Fire1");
+		Play("2 Vertical=1");
+		Assert.False(gun.grappling);
+		Assert.False(Player.rigidbody.isKinematic);
 	}
 
 	[Fact]

@@ -62,7 +62,7 @@ public class SceneTests : Game
 		Put("Player", 0, 1, 150);
 		Play("2");
 		Assert.True(Get<Renderer>("Tree").enabled);
-		Assert.False(Find("Tree").transform.Find("Lamp").GetComponent<Light>().enabled);
+		Assert.True(Find("Tree").transform.Find("Lamp").GetComponent<Light>().enabled);
 		var river = Get<Renderer>("River").material;
 		Assert.Equal(Time.time * 0.01f, river.GetTextureOffset("_MainTex").x, 4);
 		Assert.Equal(Time.time * -0.1f / 7, river.GetTextureOffset("_BumpMap").x, 4);
