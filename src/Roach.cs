@@ -35,7 +35,8 @@ public class Roach : MonoBehaviour
 
 			// While timeAlert is above zero the roach keeps chasing after losing sight. Each
 			// sighting resets it to 2, so the chase lasts 2 seconds after the last sighting.
-			if ((roach.PlayerInView () || (float)this.timeAlert > (float)0f) && !((float)this.hiding > (float)0f)) {
+			bool inView = roach.PlayerInView ();
+			if ((inView || (float)this.timeAlert > (float)0f) && !((float)this.hiding > (float)0f)) {
 				Vector3 position2 = this.target.position;
 				// The look point is flattened to the roach's own height so the body turns only
 				// around y while walking.
@@ -43,7 +44,7 @@ public class Roach : MonoBehaviour
 				this.transform.LookAt (position2);
 				this.animation.Play ("Walk");
 				this.transform.Translate (0, 0, (float)this.moveSpeed * Time.deltaTime);
-				if (roach.PlayerInView ()) {
+				if (inView) {
 					this.timeAlert = 2f;
 				}
 			} else if ((float)Vector3.Distance (this.transform.position, this.beginTarget) < (float)1f) {
