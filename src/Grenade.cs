@@ -20,10 +20,9 @@ public class Grenade : MonoBehaviour
 
 	public void Update ()
 	{
-		Grenade grenade = this;
 		this.pinTimer = RuntimeServices.InvokeBinaryOperator ("op_Subtraction", this.pinTimer, Time.deltaTime);
 		if (RuntimeServices.ToBool (RuntimeServices.InvokeBinaryOperator ("op_LessThanOrEqual", this.pinTimer, 0))) {
-			grenade.Explode ();
+			this.Explode ();
 		}
 	}
 

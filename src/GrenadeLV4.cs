@@ -18,10 +18,9 @@ public class GrenadeLV4 : MonoBehaviour
 
 	public void Update ()
 	{
-		GrenadeLV4 grenadeLV = this;
 		this.pinTimer = RuntimeServices.InvokeBinaryOperator ("op_Subtraction", this.pinTimer, Time.deltaTime);
 		if (RuntimeServices.ToBool (RuntimeServices.InvokeBinaryOperator ("op_LessThanOrEqual", this.pinTimer, 0))) {
-			grenadeLV.Explode ();
+			this.Explode ();
 		}
 	}
 

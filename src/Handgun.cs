@@ -192,7 +192,6 @@ public class Handgun : MonoBehaviour
 	/// </summary>
 	public virtual void FireGrapple()
 	{
-		bool flag = true;
 		RaycastHit hitInfo = default(RaycastHit);
 		int layerMask = 1 << 2;
 		layerMask = ~layerMask;
@@ -213,7 +212,7 @@ public class Handgun : MonoBehaviour
 				}
 			}
 		}
-		else if (grappling == flag)
+		else if (grappling)
 		{
 			grappleRigidbody = null;
 			grappling = false;

@@ -89,7 +89,6 @@ public class MouseAnimation : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (((MouseStats)GetComponent(typeof(MouseStats))).health <= 0)
 		{
 			animation.Stop();
@@ -242,7 +241,7 @@ public class MouseAnimation : MonoBehaviour
 					}
 				}
 			}
-			else if (walker.isClimbing == flag)
+			else if (walker.isClimbing)
 			{
 				if (Input.GetAxis("Vertical") > 0f)
 				{

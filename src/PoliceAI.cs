@@ -190,7 +190,7 @@ public class PoliceAI : MonoBehaviour
 		if(health <= 0) {
 			SetRagdoll(true);
 			dead = true;
-			GameObject temp = (GameObject)(UnityEngine.Object.Instantiate(deadClone,transform.position,transform.rotation));
+			UnityEngine.Object.Instantiate(deadClone,transform.position,transform.rotation);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}

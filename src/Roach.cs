@@ -19,7 +19,6 @@ public class Roach : MonoBehaviour
 
 	public void Update ()
 	{
-		Roach roach = this;
 		if ((int)this.health > (int)0) {
 			this.hiding -= Time.deltaTime;
 			this.timeAlert -= Time.deltaTime;
@@ -35,7 +34,7 @@ public class Roach : MonoBehaviour
 
 			// While timeAlert is above zero the roach keeps chasing after losing sight. Each
 			// sighting resets it to 2, so the chase lasts 2 seconds after the last sighting.
-			bool inView = roach.PlayerInView ();
+			bool inView = this.PlayerInView ();
 			if ((inView || (float)this.timeAlert > (float)0f) && !((float)this.hiding > (float)0f)) {
 				Vector3 position2 = this.target.position;
 				// The look point is flattened to the roach's own height so the body turns only
@@ -56,11 +55,10 @@ public class Roach : MonoBehaviour
 				this.transform.Translate (0, 0, (float)this.moveSpeed * Time.deltaTime);
 			}
 		} else {
-			int num = 180;
 			Quaternion rotation = this.transform.rotation;
 			// A value of 180 in a quaternion component is not 180 degrees. The resulting rotation
 			// is whatever that raw quaternion normalises to.
-			rotation.x = num;
+			rotation.x = 180;
 			this.transform.rotation = rotation;
 			// This runs every frame while health is 0 or below, so Destroy is requested again and
 			// again during the 2 second delay.

@@ -12,12 +12,11 @@ public class Rope : MonoBehaviour
 
 	public void Update ()
 	{
-		bool flag = true;
 		if (!this.target) {
 			this.target = GameObject.FindWithTag ("Player").transform;
 		}
 
-		if (this.targetLocked == flag) {
+		if (this.targetLocked) {
 			// While locked, vertical input moves the player up or down by climbSpeed per frame,
 			// not per second, and the player's x and z stay fixed at the grab point.
 			this.targetPos.y = this.targetPos.y + this.climbSpeed * Input.GetAxis ("Vertical");
