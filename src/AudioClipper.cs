@@ -29,7 +29,7 @@ public class AudioClipper : MonoBehaviour
 		if(clips != null && clips.Length > 0) {
 			// Range with int arguments excludes the upper bound, so the index is 0 to Length-1.
 			float r = UnityEngine.Random.Range(0,clips.Length);
-			audio.clip = clips[RuntimeServices.NormalizeArrayIndex(clips, checked((int)(r)))];
+			audio.clip = clips[RuntimeServices.NormalizeArrayIndex(clips, (int)r)];
 		}
 		
 		// With no clips the source replays whatever clip it already holds.

@@ -15,7 +15,7 @@ public class Bullet : MonoBehaviour
     {
         // distance is used as a lifetime in seconds, not a range; the default destroys the bullet
         // after 5 seconds.
-        UnityEngine.Object.Destroy(gameObject, (float)distance);
+        UnityEngine.Object.Destroy(gameObject, distance);
     }
 
     public void Main()

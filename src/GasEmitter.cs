@@ -13,7 +13,7 @@ public class GasEmitter : MonoBehaviour
 	{
 		// Each time the timer runs out, the damager and the gas emission are flipped together. The
 		// gas is on for one interval and off for the next.
-		if ((float)this.theTime <= (float)0f) {
+		if (this.theTime <= 0f) {
 			RuntimeServices.SetProperty (this.GetComponent ("DetractHealth"), "enabled", !RuntimeServices.ToBool (RuntimeServices.GetProperty (this.GetComponent ("DetractHealth"), "enabled")));
 			this.transform.Find ("Gas").particleEmitter.emit = !this.transform.Find ("Gas").particleEmitter.emit;
 			this.theTime = this.interval;

@@ -37,10 +37,10 @@ public class Grenade : MonoBehaviour
 		this.transform.Find ("sparks").particleEmitter.Emit ();
 		// Layer 2 is left out of the blast query. Every other layer is included.
 		int ignoredLayer = 1 << 2;
-		Collider[] array = Physics.OverlapSphere (this.transform.position, (float)this.radius, ~ignoredLayer);
-		for (int i = 0; (int)i < (int)array.Length; i++) {
+		Collider[] array = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
+		for (int i = 0; i < array.Length; i++) {
 			Collider hitCollider = array [i];
-			if ((bool)hitCollider.rigidbody) {
+			if (hitCollider.rigidbody) {
 				this.transform.LookAt (hitCollider.transform);
 				// VelocityChange already ignores mass, so multiplying by mass makes heavier bodies
 				// fly off faster.
@@ -49,7 +49,7 @@ public class Grenade : MonoBehaviour
 
 			// Every collider in range gets TakeDamage, with or without a rigidbody. SendMessage
 			// needs a receiver on each one.
-			hitCollider.gameObject.SendMessage ("TakeDamage", (object)this.damage);
+			hitCollider.gameObject.SendMessage ("TakeDamage", this.damage);
 		}
 
 		UnityEngine.Object.Destroy (this.gameObject, 1);

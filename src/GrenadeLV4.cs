@@ -35,8 +35,8 @@ public class GrenadeLV4 : MonoBehaviour
 		this.transform.Find ("sparks").particleEmitter.Emit ();
 		// Layer 2 is not included in the overlap test.
 		int ignoredLayer = 1 << 2;
-		Collider[] array = Physics.OverlapSphere (this.transform.position, (float)this.radius, ~ignoredLayer);
-		for (int i = 0; (int)i < (int)array.Length; i++) {
+		Collider[] array = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
+		for (int i = 0; i < array.Length; i++) {
 			Collider hitCollider = array [i];
 			// This grenade affects only objects tagged EnemyPolice. Each of those must have a
 			// rigidbody, or AddForce fails.
@@ -45,7 +45,7 @@ public class GrenadeLV4 : MonoBehaviour
 				// The push is 500 times mass as a velocity change, which is far stronger than the
 				// standard grenade's factor of 10.
 				hitCollider.rigidbody.AddForce (500 * hitCollider.rigidbody.mass * this.transform.forward, ForceMode.VelocityChange);
-				hitCollider.gameObject.SendMessage ("TakeDamage", (object)this.damage);
+				hitCollider.gameObject.SendMessage ("TakeDamage", this.damage);
 			}
 		}
 

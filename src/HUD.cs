@@ -53,7 +53,7 @@ public class HUD : MonoBehaviour
 			xPos = 0;
 			GUI.DrawTexture(new Rect(0,yPos,nativeHorizontalResolution,96),HUDBack,ScaleMode.StretchToFill,true,0);
 			
-			if((bool)GameObject.FindWithTag("Player")) {
+			if(GameObject.FindWithTag("Player")) {
 				var health = (int)((dynamic)GameObject.FindWithTag("Player").GetComponent("MouseStats")).health;
 				GUI.Label(new Rect(xPos,yPos,180-2,64),"Health : "+health);
 				// Moves the status panel to the centre only when a player exists; otherwise it
@@ -109,7 +109,7 @@ public class HUD : MonoBehaviour
 		dynamic weaponStats;
 		dynamic info = null;
 
-		if((bool)GameObject.FindWithTag("Player")) {
+		if(GameObject.FindWithTag("Player")) {
 			weaponStats = GameObject.FindWithTag("Player").GetComponent("MouseStats");
 				
 			if(weaponStats.currentWeapon == "Hands") {

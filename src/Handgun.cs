@@ -51,7 +51,7 @@ public class Handgun : MonoBehaviour
 		firing -= Time.deltaTime;
 		((LineRenderer)GetComponent(typeof(LineRenderer))).SetPosition(0, transform.position);
 		((LineRenderer)GetComponent(typeof(LineRenderer))).SetPosition(1, grapple.position);
-		if ((bool)sight && ((MouseStats)transform.parent.GetComponent(typeof(MouseStats))).currentWeapon == "Handgun")
+		if (sight && ((MouseStats)transform.parent.GetComponent(typeof(MouseStats))).currentWeapon == "Handgun")
 		{
 			RaycastHit hitInfo = default(RaycastHit);
 			// Every raycast here skips layer 2 only, so objects on Unity's Ignore Raycast layer
@@ -65,7 +65,7 @@ public class Handgun : MonoBehaviour
 				sight.renderer.material.SetColor("_Color", Color.green);
 				// Green marks any hit, and red replaces it when the hit has a rigidbody that can
 				// be pushed or damaged.
-				if ((bool)hitInfo.rigidbody)
+				if (hitInfo.rigidbody)
 				{
 					sight.renderer.material.SetColor("_SpecColor", new Color(1f, 0f, 0f, 1f));
 					sight.renderer.material.SetColor("_Color", new Color(1f, 0f, 0f, 1f));
@@ -106,7 +106,7 @@ public class Handgun : MonoBehaviour
 	{
 		if (grappling)
 		{
-			if ((bool)grappleRigidbody)
+			if (grappleRigidbody)
 			{
 				if (!grappleRigidbody.isKinematic)
 				{
@@ -137,7 +137,7 @@ public class Handgun : MonoBehaviour
 				}
 			}
 		}
-		else if ((bool)grappleRigidbody && Vector3.Distance(transform.parent.position, tgPos) < 10f)
+		else if (grappleRigidbody && Vector3.Distance(transform.parent.position, tgPos) < 10f)
 		{
 			// Snaps the player onto the hook point once close, while a target is held but not
 			// pulling.
@@ -151,7 +151,7 @@ public class Handgun : MonoBehaviour
 		// passed since the last.
 		if (!(firing > 0f))
 		{
-			if ((bool)audio)
+			if (audio)
 			{
 				audio.Play();
 			}
@@ -162,7 +162,7 @@ public class Handgun : MonoBehaviour
 			layerMask = ~layerMask;
 			if (Physics.Raycast(transform.position, transform.forward, out hitInfo, gunRange, layerMask))
 			{
-				if ((bool)hitInfo.rigidbody)
+				if (hitInfo.rigidbody)
 				{
 					hitInfo.rigidbody.AddForce(transform.forward * gunPower);
 					hitInfo.collider.gameObject.SendMessage("TakeDamage", gunPower);
@@ -173,7 +173,7 @@ public class Handgun : MonoBehaviour
 					blood.transform.rotation = Quaternion.FromToRotation(Vector3.up, hitInfo.normal);
 					blood.Emit();
 					// Casts the same ray again to push the hit body harder, scaled by its mass.
-					if (Physics.Raycast(transform.position, transform.forward, out hitInfo, gunRange, layerMask) && (bool)hitInfo.rigidbody)
+					if (Physics.Raycast(transform.position, transform.forward, out hitInfo, gunRange, layerMask) && hitInfo.rigidbody)
 					{
 						hitInfo.rigidbody.AddForce(transform.forward * gunPower * hitInfo.rigidbody.mass);
 					}
@@ -200,7 +200,7 @@ public class Handgun : MonoBehaviour
 			if (Physics.Raycast(transform.position, transform.forward, out hitInfo, grappleRange, layerMask))
 			{
 				grapple.position = hitInfo.point;
-				if ((bool)hitInfo.rigidbody)
+				if (hitInfo.rigidbody)
 				{
 					grappleRigidbody = hitInfo.rigidbody;
 					tgPos = hitInfo.point;
@@ -227,7 +227,7 @@ public class Handgun : MonoBehaviour
 
 	public virtual void FireGrenade()
 	{
-		if ((bool)grenade)
+		if (grenade)
 		{
 			// Spawns 3 units ahead so the grenade clears the gun's own collider, and lowers the
 			// grenade count on the root MouseStats.

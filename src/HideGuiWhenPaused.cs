@@ -8,11 +8,11 @@ public class HideGuiWhenPaused : MonoBehaviour
 	{
 		// Each GUI element is hidden while paused and shown again on resume. Either one may be
 		// absent.
-		if ((bool)this.guiTexture) {
+		if (this.guiTexture) {
 			this.guiTexture.enabled = !pause;
 		}
 
-		if ((bool)this.guiText) {
+		if (this.guiText) {
 			this.guiText.enabled = !pause;
 		}
 	}

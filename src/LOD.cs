@@ -11,7 +11,7 @@ public class LOD : MonoBehaviour
 	public void Update ()
 	{
 		// Within range, renderers and lights are switched back on; out of range, both are switched off.
-		if ((float)Vector3.Distance (this.transform.position, Camera.main.transform.position) < (float)this.distance) {
+		if (Vector3.Distance (this.transform.position, Camera.main.transform.position) < this.distance) {
 			var renderers = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Renderer)));
 			while(renderers.MoveNext())
 			{

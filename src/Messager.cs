@@ -25,7 +25,7 @@ public class Messager : MonoBehaviour
 	{
 		// This guard stops Shift from running on an empty list if a queued delete arrives after
 		// the list is already empty.
-		if ((int)this.messages.length > (int)0) {
+		if (this.messages.length > 0) {
 			this.messages.Shift ();
 			this.UpdateDisplay ();
 		}
@@ -34,7 +34,7 @@ public class Messager : MonoBehaviour
 	public void UpdateDisplay ()
 	{
 		string text = string.Empty;
-		for (int i = 0; (int)i < (int)this.messages.length; i++) {
+		for (int i = 0; i < this.messages.length; i++) {
 			// Each message ends with a newline, so the text always has a trailing line break.
 			text = (string)RuntimeServices.Coerce (RuntimeServices.InvokeBinaryOperator ("op_Addition", text, RuntimeServices.InvokeBinaryOperator ("op_Addition", this.messages [i], "\n")), typeof(string));
 		}

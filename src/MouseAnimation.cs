@@ -39,7 +39,7 @@ public class MouseAnimation : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		camHeight = (float)((SmoothFollow)GameObject.FindWithTag("MainCamera").GetComponent(typeof(SmoothFollow))).height;
+		camHeight = ((SmoothFollow)GameObject.FindWithTag("MainCamera").GetComponent(typeof(SmoothFollow))).height;
 		pcamHeight = camHeight;
 		walker = (RigidbodyFPSWalker)GetComponent(typeof(RigidbodyFPSWalker));
 		animation.wrapMode = WrapMode.Loop;

@@ -95,11 +95,11 @@ public class PoliceAI : MonoBehaviour
 				// enemies.
 				gameObject.tag = !paid ? "EnemyPolice" : "PaidPolice";
 				
-				if((bool)GameObject.FindWithTag("Player") && !paid) {
+				if(GameObject.FindWithTag("Player") && !paid) {
 					var playerTrans = GameObject.FindWithTag("Player").transform;
 					Transform closestTrans = null;
 					
-					if((bool)GameObject.FindWithTag("PaidPolice")) {
+					if(GameObject.FindWithTag("PaidPolice")) {
 						closestTrans = FindClosestWithTag("PaidPolice").transform;
 						// Unpaid officers target whichever is nearer, the player or the closest
 						// paid officer.
@@ -115,7 +115,7 @@ public class PoliceAI : MonoBehaviour
 					// Paid officers stay permanently alert while an enemy officer remains, since this
 					// is refreshed every frame; with none left they have no target and stand down.
 					p_alertPause = 10;
-					if((bool)GameObject.FindWithTag("EnemyPolice")) {
+					if(GameObject.FindWithTag("EnemyPolice")) {
 						target = FindClosestWithTag("EnemyPolice").transform;
 					} else {
 						target = null;
@@ -205,12 +205,12 @@ public class PoliceAI : MonoBehaviour
 
 	public bool isMoving()
 	{
-		return (bool)moving;
+		return moving;
 	}
 
 	public bool isFiring()
 	{
-		return (bool)(firing);
+		return firing;
 	}
 	
 	public bool isDead()

@@ -11,7 +11,7 @@ public class PoliceAnimation : MonoBehaviour
 	public void Awake()
 	{
 		animation["Walk"].speed = 1.5F;
-		if((bool)animation["Sleep"]) {
+		if(animation["Sleep"]) {
 			animation["Sleep"].speed = 0.5F;
 		}
 		animation["Fire"].speed = 0.75F;

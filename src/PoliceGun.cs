@@ -14,7 +14,7 @@ public class PoliceGun : MonoBehaviour
 
 	public void Awake ()
 	{
-		if ((bool)particles) {
+		if (particles) {
 			particles.emit = false;
 		}
 
@@ -46,13 +46,13 @@ public class PoliceGun : MonoBehaviour
 	{
 		Vector3 direction = this.transform.TransformDirection (Vector3.forward);
 		RaycastHit hit = default(RaycastHit);
-		if ((bool)(Physics.Raycast (this.transform.position, direction, out hit, this.range))) {
-			if ((bool)hit.rigidbody) {
+		if (Physics.Raycast (this.transform.position, direction, out hit, this.range)) {
+			if (hit.rigidbody) {
 				hit.rigidbody.AddForceAtPosition (10 * direction, hit.point);
 				MonoBehaviour.print ("Applied force");
 			}
 
-			if ((bool)particles) {
+			if (particles) {
 				// The particles are turned so their up axis matches the surface normal, which
 				// makes the spray face away from the hit surface.
 				this.particles.transform.rotation = Quaternion.FromToRotation (Vector3.up, hit.normal);

@@ -25,7 +25,7 @@ public class Powerup : MonoBehaviour
 		// runtime show up straight away.
 		var triggerText = GetComponent(typeof(TriggerText)) as TriggerText;
 
-		if ((bool)(triggerText)) {
+		if (triggerText) {
 			switch (theType) {
 			case PowerType.Cheese:
 				triggerText.pText = "Health +" + this.value;
@@ -60,7 +60,7 @@ public class Powerup : MonoBehaviour
 		this.transform.Rotate (this.axis * Time.deltaTime);
 		// After the player touches the pickup, it drifts along direction and is destroyed once
 		// pickupTime seconds have passed.
-		if ((float)this.animationTime >= this.pickupTime) {
+		if (this.animationTime >= this.pickupTime) {
 			UnityEngine.Object.Destroy (this.gameObject);
 		}
 

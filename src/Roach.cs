@@ -19,7 +19,7 @@ public class Roach : MonoBehaviour
 
 	public void Update ()
 	{
-		if ((int)this.health > (int)0) {
+		if (this.health > 0) {
 			this.hiding -= Time.deltaTime;
 			this.timeAlert -= Time.deltaTime;
 			if (!this.target && GameObject.FindWithTag ("Player")) {
@@ -28,31 +28,31 @@ public class Roach : MonoBehaviour
 
 			// Hiding, which is set after a bite, stops the roach from facing the player even while
 			// the player is within range.
-			if ((float)Vector3.Distance (this.target.position, this.transform.position) < (float)this.range && !((float)this.hiding > (float)0f)) {
+			if (Vector3.Distance (this.target.position, this.transform.position) < this.range && !(this.hiding > 0f)) {
 				this.transform.LookAt (this.target);
 			}
 
 			// While timeAlert is above zero the roach keeps chasing after losing sight. Each
 			// sighting resets it to 2, so the chase lasts 2 seconds after the last sighting.
 			bool inView = this.PlayerInView ();
-			if ((inView || (float)this.timeAlert > (float)0f) && !((float)this.hiding > (float)0f)) {
+			if ((inView || this.timeAlert > 0f) && !(this.hiding > 0f)) {
 				Vector3 position2 = this.target.position;
 				// The look point is flattened to the roach's own height so the body turns only
 				// around y while walking.
 				position2.y = this.transform.position.y;
 				this.transform.LookAt (position2);
 				this.animation.Play ("Walk");
-				this.transform.Translate (0, 0, (float)this.moveSpeed * Time.deltaTime);
+				this.transform.Translate (0, 0, this.moveSpeed * Time.deltaTime);
 				if (inView) {
 					this.timeAlert = 2f;
 				}
-			} else if ((float)Vector3.Distance (this.transform.position, this.beginTarget) < (float)1f) {
+			} else if (Vector3.Distance (this.transform.position, this.beginTarget) < 1f) {
 				this.animation.Play ("Idle");
 			} else {
 				this.animation.Play ("Walk");
 				this.beginTarget.y = this.transform.position.y;
 				this.transform.LookAt (this.beginTarget);
-				this.transform.Translate (0, 0, (float)this.moveSpeed * Time.deltaTime);
+				this.transform.Translate (0, 0, this.moveSpeed * Time.deltaTime);
 			}
 		} else {
 			Quaternion rotation = this.transform.rotation;
@@ -68,19 +68,19 @@ public class Roach : MonoBehaviour
 
 	public bool PlayerInView ()
 	{
-		if ((bool)this.target) {
+		if (this.target) {
 			Vector3 toTarget = this.target.position - this.transform.position;
 			RaycastHit hitInfo = default(RaycastHit);
-			if ((bool)(Physics.Raycast (this.transform.position, toTarget, out hitInfo, (float)toTarget.magnitude))) {
+			if (Physics.Raycast (this.transform.position, toTarget, out hitInfo, toTarget.magnitude)) {
 				Debug.DrawLine (this.transform.position, hitInfo.point, Color.black);
 				// Sight counts only if the first collider hit is on layer 9. Any other object in
 				// between blocks the view.
 				if (RuntimeServices.EqualityOperator (RuntimeServices.GetProperty (RuntimeServices.GetProperty (hitInfo.collider, "gameObject"), "layer"), 9)) {
 					Debug.DrawLine (this.transform.position, hitInfo.point, Color.red);
-					float angle = (float)Vector3.Angle (this.transform.TransformDirection (Vector3.forward), toTarget);
+					float angle = Vector3.Angle (this.transform.TransformDirection (Vector3.forward), toTarget);
 					if (angle < 90f) {
 						Debug.DrawLine (this.transform.position, hitInfo.point, Color.yellow);
-						if ((float)toTarget.magnitude < (float)this.range) {
+						if (toTarget.magnitude < this.range) {
 							Debug.DrawLine (this.transform.position, hitInfo.point, Color.green);
 							return true;
 						}
@@ -98,7 +98,7 @@ public class Roach : MonoBehaviour
 			// Damage is scaled by deltaTime, so the bite deals damageAmount per second of contact,
 			// not per hit.
 			UnityRuntimeServices.Invoke (RuntimeServices.Invoke (col.gameObject, "GetComponent", new object[] { "MouseStats" }), "TakeDamage", new object[] { this.damageAmount * Time.deltaTime }, typeof(MonoBehaviour));
-			yield return (object)new WaitForSeconds (0.5f);
+			yield return new WaitForSeconds (0.5f);
 			this.transform.LookAt (this.beginTarget);
 			// The roach retreats toward its start point for 2 seconds, and during that time it
 			// neither chases nor looks at the player.
@@ -106,7 +106,7 @@ public class Roach : MonoBehaviour
 		}
 
 		if ((bool)RuntimeServices.Invoke (col.gameObject, "CompareTag", new object[] { "MouseFist" })) {
-			if (this.target.animation.IsPlaying ("Stomp") || (bool)this.target.animation.IsPlaying ("RightFist") || (bool)this.target.animation.IsPlaying ("LeftJab")) {
+			if (this.target.animation.IsPlaying ("Stomp") || this.target.animation.IsPlaying ("RightFist") || this.target.animation.IsPlaying ("LeftJab")) {
 				this.TakeDamage (1);
 			}
 		}
@@ -114,7 +114,7 @@ public class Roach : MonoBehaviour
 
 	public void TakeDamage (int damage)
 	{
-		this.health = (int)((int)this.health - damage);
+		this.health = this.health - damage;
 	}
 
 	public void Main ()

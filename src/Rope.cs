@@ -32,7 +32,7 @@ public class Rope : MonoBehaviour
 
 	public void OnTriggerEnter (Collider col)
 	{
-		if ((Transform)col.transform == (Transform)this.target) {
+		if (col.transform == this.target) {
 			this.targetLocked = true;
 			this.targetPos = this.target.position;
 		}

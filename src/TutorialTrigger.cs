@@ -16,7 +16,7 @@ public class TutorialTrigger : MonoBehaviour
 	public void OnTriggerEnter (Collider col)
 	{
 		if (col.gameObject.CompareTag ("Player")) {
-			if (!this.sendAllOnTrigger && (int)this.counter < this.messages.Length) {
+			if (!this.sendAllOnTrigger && this.counter < this.messages.Length) {
 				// In one-at-a-time mode each touch sends the next message, until the last has been
 				// sent.
 				UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { this.messages [RuntimeServices.NormalizeArrayIndex (this.messages, this.counter)] }, typeof(MonoBehaviour));
@@ -28,7 +28,7 @@ public class TutorialTrigger : MonoBehaviour
 			if (this.destroyOnSent) {
 				// Only the collider is destroyed here, so the trigger cannot fire again while the
 				// SendAll coroutine keeps running on this object.
-				UnityEngine.Object.Destroy ((UnityEngine.Object)RuntimeServices.Coerce (this.collider, typeof(UnityEngine.Object)));
+				UnityEngine.Object.Destroy (this.collider);
 			}
 		}
 	}
@@ -36,7 +36,7 @@ public class TutorialTrigger : MonoBehaviour
 	public void OnColliderEnter (Collider col)
 	{
 		if (col.gameObject.CompareTag ("Player")) {
-			if (!this.sendAllOnTrigger && (int)this.counter < this.messages.Length) {
+			if (!this.sendAllOnTrigger && this.counter < this.messages.Length) {
 				UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { this.messages [RuntimeServices.NormalizeArrayIndex (this.messages, this.counter)] }, typeof(MonoBehaviour));
 				this.counter++;
 			} else if (this.sendAllOnTrigger) {
@@ -44,7 +44,7 @@ public class TutorialTrigger : MonoBehaviour
 			}
 
 			if (this.destroyOnSent) {
-				UnityEngine.Object.Destroy ((UnityEngine.Object)RuntimeServices.Coerce (this.collider, typeof(UnityEngine.Object)));
+				UnityEngine.Object.Destroy (this.collider);
 			}
 		}
 	}
@@ -52,10 +52,10 @@ public class TutorialTrigger : MonoBehaviour
 	public IEnumerator SendAll ()
 	{
 		this.counter = 0;
-		while ((int)this.counter < this.messages.Length) {
+		while (this.counter < this.messages.Length) {
 			UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { this.messages [RuntimeServices.NormalizeArrayIndex (this.messages, this.counter)] }, typeof(MonoBehaviour));
 			this.counter++;
-			yield return (object)new WaitForSeconds (this.sendDelay);
+			yield return new WaitForSeconds (this.sendDelay);
 			// A single space is sent after each delay to clear the tutorial text before the next
 			// message appears.
 			UnityRuntimeServices.Invoke (GameObject.FindWithTag ("GameController").GetComponent (typeof(LevelController)), "TriggerTutorial", new object[] { " " }, typeof(MonoBehaviour));
