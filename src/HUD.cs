@@ -30,7 +30,7 @@ public class HUD : MonoBehaviour
 		yPos = nativeVerticalResolution;
 		// Scales every GUI rect by screen height over 864, so layout is authored at 1152x864 and a
 		// 1080-high screen uses factor 1.25.
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0,0,0), Quaternion.identity, new Vector3(Screen.height / nativeVerticalResolution, Screen.height / nativeVerticalResolution, 1));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.height / nativeVerticalResolution, Screen.height / nativeVerticalResolution, 1));
 	
 		if(paused) {
 			// Pausing is driven from OnGUI, so time stays frozen or resumes on the next GUI pass

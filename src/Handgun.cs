@@ -67,9 +67,9 @@ public class Handgun : MonoBehaviour
 				// be pushed or damaged.
 				if (hitInfo.rigidbody)
 				{
-					sight.renderer.material.SetColor("_SpecColor", new Color(1f, 0f, 0f, 1f));
-					sight.renderer.material.SetColor("_Color", new Color(1f, 0f, 0f, 1f));
-					sight.renderer.material.SetColor("_Emission", new Color(1f, 0f, 0f, 1f));
+					sight.renderer.material.SetColor("_SpecColor", Color.red);
+					sight.renderer.material.SetColor("_Color", Color.red);
+					sight.renderer.material.SetColor("_Emission", Color.red);
 				}
 				// Stops 0.8 units short of the hit so the sight dot sits in front of the surface, and
 				// at the gun when the surface is nearer than that.

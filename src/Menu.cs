@@ -32,7 +32,7 @@ public class Menu : MonoBehaviour
 		yPos = nativeVerticalResolution/2 - 200;
 		// Both axes are scaled by the height ratio, which keeps the aspect. On wider screens the
 		// centred column shifts left of the true centre.
-		GUI.matrix = Matrix4x4.TRS (new Vector3(0, 0, 0), Quaternion.identity,
+		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity,
                                 new Vector3 (Screen.height/nativeVerticalResolution, Screen.height/nativeVerticalResolution, 1));
 		if (currentScreen == "Menu") {	
 			if(GUI.Button(new Rect(xPos, yPos,buttonWidth, buttonHeight), "Play")) {

@@ -24,7 +24,7 @@ public class Story : MonoBehaviour {
 
 		// Tilt grows a quarter degree per second from zero, so it stops after about 80 seconds on
 		// one image.
-		if (guiTime> 20.0f*-1 && shouldRot) {
+		if (guiTime> -20.0f && shouldRot) {
 			GUIUtility.RotateAroundPivot(guiTime, new Vector2(nhr/2,nvr/2));
 		}
 		// Zoom grows from 0.8 by 0.025 per second and stops once it reaches 2.
