@@ -37,9 +37,9 @@ public class Grenade : MonoBehaviour
 		this.transform.Find ("sparks").particleEmitter.Emit ();
 		// Layer 2 is left out of the blast query. Every other layer is included.
 		int ignoredLayer = 1 << 2;
-		Collider[] array = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
-		for (int i = 0; i < array.Length; i++) {
-			Collider hitCollider = array [i];
+		Collider[] colliders = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
+		for (int i = 0; i < colliders.Length; i++) {
+			Collider hitCollider = colliders [i];
 			if (hitCollider.rigidbody) {
 				this.transform.LookAt (hitCollider.transform);
 				// VelocityChange already ignores mass, so multiplying by mass makes heavier bodies

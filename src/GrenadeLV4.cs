@@ -35,9 +35,9 @@ public class GrenadeLV4 : MonoBehaviour
 		this.transform.Find ("sparks").particleEmitter.Emit ();
 		// Layer 2 is not included in the overlap test.
 		int ignoredLayer = 1 << 2;
-		Collider[] array = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
-		for (int i = 0; i < array.Length; i++) {
-			Collider hitCollider = array [i];
+		Collider[] colliders = Physics.OverlapSphere (this.transform.position, this.radius, ~ignoredLayer);
+		for (int i = 0; i < colliders.Length; i++) {
+			Collider hitCollider = colliders [i];
 			// This grenade affects only objects tagged EnemyPolice. Each of those must have a
 			// rigidbody, or AddForce fails.
 			if (hitCollider.gameObject.CompareTag ("EnemyPolice")) {

@@ -34,7 +34,7 @@ public class Handgun : MonoBehaviour
 
 	public Vector3 tgPos;
 
-	private float firing;
+	private float fireTimer;
 
 	public virtual void Start()
 	{
@@ -48,7 +48,7 @@ public class Handgun : MonoBehaviour
 
 	public virtual void Update()
 	{
-		firing -= Time.deltaTime;
+		fireTimer -= Time.deltaTime;
 		((LineRenderer)GetComponent(typeof(LineRenderer))).SetPosition(0, transform.position);
 		((LineRenderer)GetComponent(typeof(LineRenderer))).SetPosition(1, grapple.position);
 		if (sight && ((MouseStats)transform.parent.GetComponent(typeof(MouseStats))).currentWeapon == "Handgun")
@@ -147,15 +147,15 @@ public class Handgun : MonoBehaviour
 
 	public virtual void Fire()
 	{
-		// firing counts down in Update, so a shot is allowed only once fireRate seconds have
+		// fireTimer counts down in Update, so a shot is allowed only once fireRate seconds have
 		// passed since the last.
-		if (!(firing > 0f))
+		if (!(fireTimer > 0f))
 		{
 			if (audio)
 			{
 				audio.Play();
 			}
-			firing = fireRate;
+			fireTimer = fireRate;
 			sparks.Emit();
 			RaycastHit hitInfo = default(RaycastHit);
 			int layerMask = 1 << 2;
@@ -231,8 +231,8 @@ public class Handgun : MonoBehaviour
 		{
 			// Spawns 3 units ahead so the grenade clears the gun's own collider, and lowers the
 			// grenade count on the root MouseStats.
-			GameObject gameObject = (GameObject)Instantiate(grenade, transform.position + transform.forward * 3f, transform.rotation);
-			gameObject.rigidbody.AddForce(transform.forward * 200f);
+			GameObject thrown = (GameObject)Instantiate(grenade, transform.position + transform.forward * 3f, transform.rotation);
+			thrown.rigidbody.AddForce(transform.forward * 200f);
 			((MouseStats)transform.root.GetComponent(typeof(MouseStats))).grenades -= 1;
 		}
 	}

@@ -31,7 +31,7 @@ public class PoliceAI : MonoBehaviour
 	public bool paid = false;
 	public AudioClip damageSound;
 	public AudioClip gunSound;
-	private float timeSinceShot = 0.0F;
+	private float nextShotTime = 0.0F;
 	private bool isAlert = false;
 	private int activeTarget = 0;
 	public float p_alertPause;
@@ -55,19 +55,19 @@ public class PoliceAI : MonoBehaviour
 		pursue = UnityEngine.Random.value > 0.5F;
 	}
 	
-	public void SetRagdoll(bool flag)
+	public void SetRagdoll(bool ragdoll)
 	{
 		// Child rigidbodies form the ragdoll; the root body is set the opposite way so only one
 		// set is physically active.
 		var comps = gameObject.GetComponentsInChildren(typeof(Rigidbody));
 		
 		foreach(Rigidbody comp in comps) {
-			comp.isKinematic = !flag;
-			RuntimeServices.SetProperty(comp.collider, "isTrigger", !flag);
+			comp.isKinematic = !ragdoll;
+			RuntimeServices.SetProperty(comp.collider, "isTrigger", !ragdoll);
 		}
 		
-		rigidbody.isKinematic = flag;
-		RuntimeServices.SetProperty(collider, "isTrigger", flag);
+		rigidbody.isKinematic = ragdoll;
+		RuntimeServices.SetProperty(collider, "isTrigger", ragdoll);
 	}
 	
 	public void Update()
@@ -138,10 +138,9 @@ public class PoliceAI : MonoBehaviour
 						firing = true;
 						crouching = crouch;
 						moving = false;
-						// timeSinceShot holds the next allowed shot time, so one shot per fireRate
-						// seconds.
-						if(Time.time > timeSinceShot) {
-							timeSinceShot = Time.time + fireRate;
+						// One shot per fireRate seconds.
+						if(Time.time > nextShotTime) {
+							nextShotTime = Time.time + fireRate;
 							Fire();
 						}
 					} else if(!PlayerInRange()) {
@@ -158,8 +157,8 @@ public class PoliceAI : MonoBehaviour
 						crouching = crouch;
 						firing = true;
 						moving = false;
-						if(Time.time > timeSinceShot) {
-							timeSinceShot = Time.time + fireRate;
+						if(Time.time > nextShotTime) {
+							nextShotTime = Time.time + fireRate;
 							Fire();
 						}
 					}

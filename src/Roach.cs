@@ -36,11 +36,11 @@ public class Roach : MonoBehaviour
 			// sighting resets it to 2, so the chase lasts 2 seconds after the last sighting.
 			bool inView = this.PlayerInView ();
 			if ((inView || this.timeAlert > 0f) && !(this.hiding > 0f)) {
-				Vector3 position2 = this.target.position;
+				Vector3 lookPoint = this.target.position;
 				// The look point is flattened to the roach's own height so the body turns only
 				// around y while walking.
-				position2.y = this.transform.position.y;
-				this.transform.LookAt (position2);
+				lookPoint.y = this.transform.position.y;
+				this.transform.LookAt (lookPoint);
 				this.animation.Play ("Walk");
 				this.transform.Translate (0, 0, this.moveSpeed * Time.deltaTime);
 				if (inView) {

@@ -8,12 +8,12 @@ public class UVScroller : MonoBehaviour
 
 	public void Update ()
 	{
-		float num = Time.time * this.scrollSpeed;
+		float scroll = Time.time * this.scrollSpeed;
 		// The bump map and the main texture drift at different horizontal rates, and the bump map
-		// also moves in the opposite direction. For example, num = 1 gives offsets of about -0.143
+		// also moves in the opposite direction. For example, scroll = 1 gives offsets of about -0.143
 		// and 0.1.
-		this.renderer.material.SetTextureOffset ("_BumpMap", new Vector2 (num / -7f, num));
-		this.renderer.material.SetTextureOffset ("_MainTex", new Vector2 (num / 10f, num));
+		this.renderer.material.SetTextureOffset ("_BumpMap", new Vector2 (scroll / -7f, scroll));
+		this.renderer.material.SetTextureOffset ("_MainTex", new Vector2 (scroll / 10f, scroll));
 	}
 
 	public void Main ()
